@@ -56,8 +56,8 @@ namespace EuphRagdolls
         private void RestoreAllNpcWeights()
         {
             var brains = UnityEngine.Object.FindObjectsOfType<AIBrain>();
-            // After one restore the map is empty, so later scans while Fusion is loaded return
-            // here.
+            // Once every saved weight is restored the map is empty, so later scans while Fusion is
+            // loaded return here.
             if (brains == null || _originalMuscleWeights.Count == 0) return;
 
             foreach (var brain in brains)
@@ -66,13 +66,11 @@ namespace EuphRagdolls
 
                 var pm = brain.puppetMaster;
                 int id = pm.GetInstanceID();
-                if (_originalMuscleWeights.TryGetValue(id, out float original))
+                // Taking each entry out as it is restored lets the next apply capture fresh values,
+                // and keeps characters not found in this scan for a later one.
+                if (_originalMuscleWeights.Remove(id, out float original))
                     pm.muscleWeight = original;
             }
-
-            // Clearing lets the next apply capture fresh values; characters not found in this scan
-            // lose their entry and are not restored.
-            _originalMuscleWeights.Clear();
         }
 
         private static bool IsFusionLoaded()

@@ -31,11 +31,13 @@ public class NpcRagdollModTests
         Assert.Equal(0f, first.puppetMaster.muscleWeight);
 
         AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("labfusion.Core"), AssemblyBuilderAccess.Run);
+        UnityEngine.Object.Scene.Remove(second);
         Time.time = 1f;
         mod.OnUpdate();
+        Assert.Equal(1f, first.puppetMaster.muscleWeight);
+        UnityEngine.Object.Scene.Add(second);
         Time.time = 1.5f;
         mod.OnUpdate();
-        Assert.Equal(1f, first.puppetMaster.muscleWeight);
         Assert.Equal(0.6f, second.puppetMaster.muscleWeight);
         Assert.Single(log.ToString().Split("Fusion detected; NPC ragdoll behavior paused.")[1..]);
     }
